@@ -117,7 +117,7 @@ public partial class RMScript
         // near each base.
         if (cNumberNonSpectatorPlayers > 2)
         {
-            createPlayerForests(settingMapResources, null);
+            createPlayerForests(settingMapResources, playerForestConstraints);
         }
 
 
@@ -669,18 +669,7 @@ public partial class RMScript
     }
     bool createGoldMine(List<Constraint> constraints, string areaName, int desiredGoldMineCount, float minDistance, float maxDistance, float xLocFraction, float zLocFraction, mapMineSizes mineSize)
     {
-        ObjectDef mineDef = new ObjectDef(areaName);
-        mineDef.AddItem(goldMineSizeLookup(mineSize), 1, 0.0f);
-        mineDef.SetMinDistance(XFractionToMeters(minDistance));
-        mineDef.SetMaxDistance(XFractionToMeters(maxDistance));
-
-        if (constraints != null)
-        {
-            foreach (Constraint c in constraints)
-            {
-                mineDef.AddConstraint(c);
-            }
-        }
+        ObjectDef mineDef = createObjectDef(constraints, areaName, goldMineSizeLookup(mineSize), 1, minDistance, maxDistance);
 
         int index = -1;
 
@@ -701,18 +690,7 @@ public partial class RMScript
 
     void createStoneMine(List<Constraint> constraints, string areaName, int desiredStoneMineCount, float minDistance, float maxDistance, float xLocFraction, float zLocFraction, mapMineSizes mineSize)
     {
-        ObjectDef mineDef = new ObjectDef(areaName);
-        mineDef.AddItem(stoneMineSizeLookup(mineSize), 1, 0.0f);
-        mineDef.SetMinDistance(XFractionToMeters(minDistance));
-        mineDef.SetMaxDistance(XFractionToMeters(maxDistance));
-
-        if (constraints != null)
-        {
-            foreach (Constraint c in constraints)
-            {
-                mineDef.AddConstraint(c);
-            }
-        }
+        ObjectDef mineDef = createObjectDef(constraints, areaName, stoneMineSizeLookup(mineSize), 1, minDistance, maxDistance);
 
         int index = -1;
 
