@@ -16,9 +16,9 @@ public class RMScriptTests
         return script;
     }
 
-    static RMScript generate(mapLoaderGameModeTypes gameMode, int settingMapResources)
+    static RMScript generate(mapLoaderGameModeTypes gameMode, int perTeam, int settingMapResources)
     {
-        RMScript map = withPlayers(1);
+        RMScript map = withPlayers(perTeam);
         RandomMap.SetSeed(7);
         map.GenerateMap(mapLoaderMapTypes.eSwampPass, 0, settingMapResources, 0, 1, gameMode);
         return map;
@@ -35,9 +35,11 @@ public class RMScriptTests
     [Fact]
     public void SkirmishMapChainsThreeRiversAndKeepsEachQuadrantsGoldInItsCorner()
     {
-        RMScript map = generate(mapLoaderGameModeTypes.eSkirmish, 2);
+        RMScript map = generate(mapLoaderGameModeTypes.eSkirmish, 1, 2);
 
         Assert.All(new[] { "River", "River2", "River3" }, name => Assert.NotNull(map.FindArea(name)));
+        // Player forests come only above two players.
+        Assert.DoesNotContain(map.Areas, area => area.Name.StartsWith("Player Forest"));
         var golds = map.Objects.Where(o => o.DefName.StartsWith("GoldMine Quad: ")).ToList();
         // The high setting gives 3 gold mines a player.
         Assert.InRange(golds.Count, 1, 3 * 2);
@@ -51,11 +53,12 @@ public class RMScriptTests
     }
 
     [Fact]
-    public void PvpMapPlacesGoldsInRingsAroundPlayersAndFishInTheStubRivers()
+    public void PvpMapPlacesPlayerForestsGoldRingsAndFishInTheStubRivers()
     {
-        RMScript map = generate(mapLoaderGameModeTypes.eRankedPvP, 1);
+        RMScript map = generate(mapLoaderGameModeTypes.eRankedPvP, 2, 1);
 
-        Assert.All(new[] { "River Center", "River West", "River East" }, name => Assert.NotNull(map.FindArea(name)));
+        Assert.All(new[] { "River Center", "River West", "River East", "Player Forest 1", "Player Forest 4" },
+                   name => Assert.NotNull(map.FindArea(name)));
         foreach (var (defName, min, max) in new[] { ("near golds", 60, 85), ("further golds", 115, 135) })
         {
             var golds = map.Objects.Where(o => o.DefName == defName).ToList();
