@@ -40,7 +40,7 @@ public partial class RMScript : RandomMap
     public void GenerateMap(mapLoaderMapTypes settingMapType, int settingStartingResources, int settingMapResources, int settingFormation,
                             int settingMapSize, mapLoaderGameModeTypes gameMode)
     {
-        int maxTeam = Players.Where(p => p.Team != 0).GroupBy(p => p.Team).Select(team => team.Count()).DefaultIfEmpty(0).Max();
+        int maxTeam = playingPlayers.GroupBy(p => p.Team).Select(team => team.Count()).DefaultIfEmpty(0).Max();
         setSwampMapSizeArray(maxTeam);
         SetMapSize(mapSizeArray[settingMapSize], mapSizeArray[settingMapSize]);
         setSwampPassMapTerrain();

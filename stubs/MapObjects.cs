@@ -68,8 +68,12 @@ public class Area
         else
         {
             // With no location, it starts from the first cell in random order that meets the constraints.
-            (int i, int j) first = x < 0 || z < 0 ? RandomMap.shuffle(RandomMap.allCells()).FirstOrDefault(meets, (-1, -1)) : (-1, -1);
-            float fromX = x < 0 || z < 0 ? RandomMap.centre(first.i) : x, fromZ = x < 0 || z < 0 ? RandomMap.centre(first.j) : z;
+            float fromX = x, fromZ = z;
+            if (x < 0 || z < 0)
+            {
+                (int i, int j) first = RandomMap.shuffle(RandomMap.allCells()).FirstOrDefault(meets, (-1, -1));
+                (fromX, fromZ) = (RandomMap.centre(first.i), RandomMap.centre(first.j));
+            }
             // It looks no farther than twice the radius its size needs, so that a failed build stays cheap.
             int count = Math.Max(1, (int)Math.Round(size * RandomMap.GridSize * RandomMap.GridSize));
             float reach = 2 * MathF.Sqrt(count / MathF.PI) / RandomMap.GridSize;
@@ -130,7 +134,7 @@ public class ObjectDef
 
     public void PlacePerPlayer(bool unused, int n)
     {
-        foreach (Player p in RandomMap.Current.Players.Where(p => p.Team != 0))
+        foreach (Player p in RandomMap.Current.playingPlayers)
             PlaceAtLoc(0, p.X, p.Z, n);
     }
 

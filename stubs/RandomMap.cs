@@ -58,7 +58,8 @@ public class RandomMap
 
     public void AddPlayer(string civ, int team) => Players.Add(new Player{ Civ = civ, Team = team });
     public int cNumberPlayers => Players.Count;
-    public int cNumberNonSpectatorPlayers => Players.Count(p => p.Team != 0);
+    internal IEnumerable<Player> playingPlayers => Players.Where(p => p.Team != 0);
+    public int cNumberNonSpectatorPlayers => playingPlayers.Count();
     public bool IsPlayerSpectator(int player) => Players[player].Team == 0;
 
     public void SetMapSize(float xMeters, float zMeters)
@@ -105,7 +106,7 @@ public class RandomMap
     {
         // The first team spreads evenly from (0.55, 0.85) to (0.85, 0.55), the other from (0.15, 0.45)
         // to (0.45, 0.15).
-        var playing = Players.Where(p => p.Team != 0).ToList();
+        var playing = playingPlayers.ToList();
         foreach (var team in playing.GroupBy(p => p.Team == playing[0].Team))
         {
             var members = team.ToList();
