@@ -372,10 +372,11 @@ public partial class RMScript
                 primaryGoldMineConstraints.Remove(ReverseTopAreaAvoidance);
                 primaryGoldMineConstraints.Add(ReverseBottomAreaAvoidance);
             }
-            // In PvP this branch runs once for each of the four quadrants, and each run places its
-            // per-player golds again. The quadrant direction and count are ignored here.
+            // In PvP the per-player golds are placed once, on the first quadrant call; the quadrant
+            // direction and count are not used for them.
             if (gameMode == mapLoaderGameModeTypes.eUnrankedPvP || gameMode == mapLoaderGameModeTypes.eRankedPvP)
             {
+                if (index == 0)
                 {
                     // Mines near each player
                     ObjectDef nearGoldMineDef = new ObjectDef("near golds");

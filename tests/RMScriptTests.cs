@@ -59,10 +59,11 @@ public class RMScriptTests
 
         Assert.All(new[] { "River Center", "River West", "River East", "Player Forest 1", "Player Forest 4" },
                    name => Assert.NotNull(map.FindArea(name)));
-        foreach (var (defName, min, max) in new[] { ("near golds", 60, 85), ("further golds", 115, 135) })
+        // Placed once, not once a quadrant: at most 3 near and 2 further golds for each of the 4 players.
+        foreach (var (defName, min, max, perPlayer) in new[] { ("near golds", 60, 85, 3), ("further golds", 115, 135, 2) })
         {
             var golds = map.Objects.Where(o => o.DefName == defName).ToList();
-            Assert.NotEmpty(golds);
+            Assert.InRange(golds.Count, 1, perPlayer * 4);
             Assert.All(golds, gold => Assert.Contains(map.Players.Skip(1), p => metersBetween(map, gold, p) is var d && d >= min && d <= max));
         }
         var fish = map.Objects.Where(o => o.Type == "Resource_Fish").ToList();
