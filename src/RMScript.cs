@@ -222,24 +222,24 @@ public partial class RMScript
 
         //Swamp
         int numSwamps = mapSizeArray[settingMapSize] / (24 - settingMapSize);
-        float swampLocation = 1.0f;
-        float swampX = 0.0f, swampZ = 1.0f;
+        float swampX = 1.0f;
+        float swampBottomZ = 0.0f, swampTopZ = 1.0f;
         int swampCount = 0;
 
 
-        // The fixed corner forests are centred on (1,1) and (0,0). swampLocation and swampZ/swampX
-        // are reused as the x and z position.
+        // The fixed corner forests are centred on (1,1) and (0,0). swampX and swampTopZ/swampBottomZ
+        // are reused as the x and z position of each swamp below.
         createSingleForest(null, "Forest top corner", AreaTilesToFraction(240 + 30 * settingMapSize),
                                 AreaTilesToFraction(280 + 30 * settingMapSize), forestType, 0.95f,
                                 1.0f, 0.0f, 2, 4, 5.0f,
-                                10.0f, 0.5f, 4, swampLocation, swampZ);
+                                10.0f, 0.5f, 4, swampX, swampTopZ);
 
-        swampLocation = 0.0f;
+        swampX = 0.0f;
 
         createSingleForest(null, "Forest bottom corner", AreaTilesToFraction(240 + 30 * settingMapSize),
                 AreaTilesToFraction(280 + 30 * settingMapSize), forestType, 0.95f,
                 1.0f, 0.0f, 2, 4, 5.0f,
-                10.0f, 0.5f, 4, swampLocation, swampX);
+                10.0f, 0.5f, 4, swampX, swampBottomZ);
         if (gameMode == mapLoaderGameModeTypes.eUnrankedPvP || gameMode == mapLoaderGameModeTypes.eRankedPvP)
         {
 //===========pvp swamps start==============
@@ -249,10 +249,10 @@ public partial class RMScript
             // from map size.
             while (initiatSwamps < 4 + (cNumberNonSpectatorPlayers * 2))
             {
-                swampLocation = RandFloat(0.0f, 1.0f);
+                swampX = RandFloat(0.0f, 1.0f);
                 // z is drawn from [1-x, 1], so the point lies on or above the anti-diagonal x+z=1,
                 // in the top half.
-                swampZ = RandFloat(1.0f-swampLocation, 1.0f);
+                swampTopZ = RandFloat(1.0f-swampX, 1.0f);
 
                 // A failed forest decrements the counter so the slot is retried. After 100
                 // failures, retries stop and each further pass just advances the counter, so the
@@ -263,7 +263,7 @@ public partial class RMScript
                         !createSingleForest(extraForestsConstraints, "Forest top " + loopCountTop, AreaTilesToFraction(200 + 20 * settingMapSize),
                                 AreaTilesToFraction(220 + 20 * settingMapSize), forestType, 0.95f,
                                 1.0f, 0.0f, 2, 4, 5.0f,
-                                10.0f, 0.5f, 4, swampLocation, swampZ)
+                                10.0f, 0.5f, 4, swampX, swampTopZ)
                     )
                     {
                         initiatSwamps--;
@@ -279,17 +279,17 @@ public partial class RMScript
             int loopCountBottom = 0;
             while (initiatSwampsBottom < 4 + (cNumberNonSpectatorPlayers * 2))
             {
-                swampLocation = RandFloat(0, 1f);
+                swampX = RandFloat(0, 1f);
                 // z is drawn from [0, 1-x], so the point lies on or below the anti-diagonal, in
                 // the bottom half.
-                swampX = RandFloat(0, 1f-swampLocation);
+                swampBottomZ = RandFloat(0, 1f-swampX);
                 if (swampCount < 100)
                 {
                     if (
                         !createSingleForest(extraForestsConstraints, "Forest bottom " + loopCountBottom, AreaTilesToFraction(200 + 20 * settingMapSize),
                                 AreaTilesToFraction(220 + 20 * settingMapSize), forestType, 0.95f,
                                 1.0f, 0.0f, 2, 4, 5.0f,
-                                10.0f, 0.5f, 4, swampLocation, swampX)
+                                10.0f, 0.5f, 4, swampX, swampBottomZ)
                     )
                     {
                         initiatSwampsBottom--;
@@ -306,15 +306,15 @@ public partial class RMScript
         int loopCount_top = 0;
         while (extraSwamps_top < numSwamps / 2)
         {
-            swampLocation = RandFloat(0.0f, 1.0f);
-            swampZ = RandFloat(1.0f-swampLocation, 1.0f);
+            swampX = RandFloat(0.0f, 1.0f);
+            swampTopZ = RandFloat(1.0f-swampX, 1.0f);
 
             if (swampCount < 100)
             {
                 if (!createSingleForest(extraForestsConstraints, "Forest top " + loopCount_top, AreaTilesToFraction(140 + 20 * settingMapSize),
                                 AreaTilesToFraction(180 + 20 * settingMapSize), forestType, 0.95f,
                                 1.0f, 0.0f, 2, 4, 5.0f,
-                                10.0f, 0.5f, 4, swampLocation, swampZ)
+                                10.0f, 0.5f, 4, swampX, swampTopZ)
                 )
 
                 {
@@ -332,14 +332,14 @@ public partial class RMScript
         int loopCount_bottom = 0;
         while (extraSwamps_bottom < numSwamps / 2)
         {
-            swampLocation = RandFloat(0,1f);
-            swampX = RandFloat(0,1f-swampLocation);
+            swampX = RandFloat(0,1f);
+            swampBottomZ = RandFloat(0,1f-swampX);
             if (swampCount < 100)
             {
                 if (!createSingleForest(extraForestsConstraints, "Forest bottom " + loopCount_bottom, AreaTilesToFraction(140 + 20 * settingMapSize),
                                 AreaTilesToFraction(180 + 20 * settingMapSize), forestType, 0.95f,
                                 1.0f, 0.0f, 2, 4, 5.0f,
-                                10.0f, 0.5f, 4, swampLocation, swampX)
+                                10.0f, 0.5f, 4, swampX, swampBottomZ)
                         )
                 {
                     extraSwamps_bottom--;
