@@ -243,11 +243,11 @@ public partial class RMScript
         if (gameMode == mapLoaderGameModeTypes.eUnrankedPvP || gameMode == mapLoaderGameModeTypes.eRankedPvP)
         {
 //===========pvp swamps start==============
-            int initiatSwamps = 0;
+            int swampsTop = 0;
             int loopCountTop = 0;
             // PvP uses a fixed 4 plus 2 per player in each corner, instead of the count derived
             // from map size.
-            while (initiatSwamps < 4 + (cNumberNonSpectatorPlayers * 2))
+            while (swampsTop < 4 + (cNumberNonSpectatorPlayers * 2))
             {
                 swampX = RandFloat(0.0f, 1.0f);
                 // z is drawn from [1-x, 1], so the point lies on or above the anti-diagonal x+z=1,
@@ -266,18 +266,18 @@ public partial class RMScript
                                 10.0f, 0.5f, 4, swampX, swampTopZ)
                     )
                     {
-                        initiatSwamps--;
+                        swampsTop--;
                         swampCount++;
                     }
                 }
-                initiatSwamps++;
+                swampsTop++;
                 loopCountTop++;
             }
                 // The failure budget is reset so the bottom corner gets its own 100 retries.
                 swampCount = 0;
-            int initiatSwampsBottom = 0;
+            int swampsBottom = 0;
             int loopCountBottom = 0;
-            while (initiatSwampsBottom < 4 + (cNumberNonSpectatorPlayers * 2))
+            while (swampsBottom < 4 + (cNumberNonSpectatorPlayers * 2))
             {
                 swampX = RandFloat(0, 1f);
                 // z is drawn from [0, 1-x], so the point lies on or below the anti-diagonal, in
@@ -292,11 +292,11 @@ public partial class RMScript
                                 10.0f, 0.5f, 4, swampX, swampBottomZ)
                     )
                     {
-                        initiatSwampsBottom--;
+                        swampsBottom--;
                         swampCount++;
                     }
                 }
-                initiatSwampsBottom++;
+                swampsBottom++;
                 loopCountBottom++;
             }
 //===========pvp swamps end==============
