@@ -201,9 +201,8 @@ public partial class RMScript
 
         if (gameMode == mapLoaderGameModeTypes.eUnrankedPvP || gameMode == mapLoaderGameModeTypes.eRankedPvP)
         {
-            // These shallow calls pass (x, z, length, deviation) straight through as segment
-            // coordinates. The fixed values read as two endpoints along the river centre and at
-            // each end stub.
+            // These shallow segments are fixed: two endpoints along the river centre and at each
+            // end stub.
             createShallow("Shallow Center", 0.155f, 0.155f, 0.85f, 3.25f, getShallowInfluenceSegmentpvp(0.26f, 0.78f, 0.74f, 0.22f));
             createShallow("Shallow West Edge", 0.022f,0.022f, 0.85f, 3.25f, getShallowInfluenceSegmentpvp(0.16f, 0.8f, 0.28f, 0.85f));
             createShallow("Shallow East Edge", 0.022f, 0.022f, 0.85f, 3.25f, getShallowInfluenceSegmentpvp(0.84f, 0.2f, 0.72f, 0.15f));
@@ -727,9 +726,9 @@ public partial class RMScript
         }
     }
 
-    InfluenceSegment getShallowInfluenceSegmentpvp(float x, float z, float length, float deviation)
+    InfluenceSegment getShallowInfluenceSegmentpvp(float startX, float startZ, float endX, float endZ)
     {
-        return(new InfluenceSegment(x, z, length, deviation));
+        return(new InfluenceSegment(startX, startZ, endX, endZ));
     }
 
     InfluenceSegment getShallowInfluenceSegment(float x, float z, float length, float deviation)
