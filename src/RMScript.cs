@@ -671,36 +671,36 @@ public partial class RMScript
     {
         ObjectDef mineDef = createObjectDef(constraints, areaName, goldMineSizeLookup(mineSize), 1, minDistance, maxDistance);
 
-        int index = -1;
+        int placedCount = -1;
 
         // Starts at -1 so the first pass counts as attempt 0. Retries happen only for a single
         // mine, up to 100 passes in total.
         int failedGenerationAttemptIndex = -1;
         do
         {
-            index = mineDef.PlaceAtLoc(0, xLocFraction, zLocFraction, desiredGoldMineCount);
+            placedCount = mineDef.PlaceAtLoc(0, xLocFraction, zLocFraction, desiredGoldMineCount);
             failedGenerationAttemptIndex++;
         }
-        while (desiredGoldMineCount == 1 && index == 0 && failedGenerationAttemptIndex < 100);
+        while (desiredGoldMineCount == 1 && placedCount == 0 && failedGenerationAttemptIndex < 100);
 
         // Returns true whenever PlaceAtLoc gives a nonzero value. Only a return of 0 counts as
         // failure.
-        return index != 0;
+        return placedCount != 0;
     }
 
     void createStoneMine(List<Constraint> constraints, string areaName, int desiredStoneMineCount, float minDistance, float maxDistance, float xLocFraction, float zLocFraction, mapMineSizes mineSize)
     {
         ObjectDef mineDef = createObjectDef(constraints, areaName, stoneMineSizeLookup(mineSize), 1, minDistance, maxDistance);
 
-        int index = -1;
+        int placedCount = -1;
 
         int failedGenerationAttemptIndex = -1;
         do
         {
-            index = mineDef.PlaceAtLoc(0, xLocFraction, zLocFraction, desiredStoneMineCount);
+            placedCount = mineDef.PlaceAtLoc(0, xLocFraction, zLocFraction, desiredStoneMineCount);
             failedGenerationAttemptIndex++;
         }
-        while (desiredStoneMineCount == 1 && index == 0 && failedGenerationAttemptIndex < 100);
+        while (desiredStoneMineCount == 1 && placedCount == 0 && failedGenerationAttemptIndex < 100);
     }
 
     void createHuntables(List<Constraint> constraints, int desiredHuntableCount, int minNumberPerHerd, int maxNumberPerHerd) {
