@@ -705,10 +705,10 @@ public partial class RMScript
 
     void createHuntables(List<Constraint> constraints, int desiredHuntableCount, int minNumberPerHerd, int maxNumberPerHerd) {
         // One herd size is drawn once and shared by every herd in this call.
-        int huntableSheepInHerd = RandomMap.RandInt(minNumberPerHerd, maxNumberPerHerd);
+        int huntablesInHerd = RandomMap.RandInt(minNumberPerHerd, maxNumberPerHerd);
         int failedGenerationAttempt = 0;
         for (int i = 0; i < desiredHuntableCount; i++) {
-            GenericHuntingArea huntableArea = new GenericHuntingArea(this.region, this.huntableType, huntableSheepInHerd);
+            GenericHuntingArea huntableArea = new GenericHuntingArea(this.region, this.huntableType, huntablesInHerd);
             if (constraints != null) {
                 foreach (Constraint c in constraints)  {
                     huntableArea.MainArea.AddConstraint(c);
